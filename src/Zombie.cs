@@ -49,6 +49,9 @@ public class Zombie : MonoBehaviour
 
     public void StartAttack(Plant plant)
     {
+        Stall();
+        state = ZombieState.Eating;
+        StartCoroutine(EatPlant(plant));
     }
 
     // Start is called before the first frame update
@@ -100,9 +103,7 @@ public class Zombie : MonoBehaviour
             // starts nothing.
             if (state == ZombieState.Eating) return;
             if (p.invinsible) return;
-            Stall();
-            state = ZombieState.Eating;
-            StartCoroutine(EatPlant(p));
+            StartAttack(p);
         }
         else if (collision.tag == "Lawnmower")
         {
