@@ -1,6 +1,7 @@
 // The example scene: builds in code what the Unity scene would hold, then runs its frames.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,6 +27,7 @@ public static class Program
 
     public static Level Build(bool spawnZombies, params Wave[] waves)
     {
+        Engine.Reset();
         GameObject g = new GameObject();
         Level level = g.AddComponent<Level>();
         level.alert = g.AddComponent<Text>();
@@ -36,6 +38,8 @@ public static class Program
         return level;
     }
 
+    public static List<Zombie> Zombies() => Level.singleton.zombies.SelectMany(row => row).ToList();
+
     static void Main()
     {
         List<Plant> plants = new List<Plant>();
@@ -44,19 +48,14 @@ public static class Program
             plants.Add(Make("Plant", 3, Level.GetRow(row)).AddComponent<Plant>());
             Make("Lawnmower", Level.TopLeftX - 1, Level.GetRow(row)).AddComponent<Lawnmower>().row = row;
         }
-        Zombie basic = Prefab();
-        Level level = Build(true, new Wave { zombies = new List<Zombie> { basic, Prefab(true) } },
-            new Wave { isFlag = true, zombies = new List<Zombie> { basic, basic } });
+        Level level = Build(true, new Wave { zombies = new List<Zombie> { Prefab(), Prefab(true) } },
+            new Wave { isFlag = true, zombies = new List<Zombie> { Prefab() } });
         for (int second = 1; second <= 30; second++)
         {
-            Engine.Run(1f);
-            Console.WriteLine($"{second} s, alert: {level.alert.text}");
-            foreach (List<Zombie> row in Level.singleton.zombies)
-            {
-                row.ForEach(z => Console.WriteLine($"  zombie row {z.row} x {z.transform.position.x:0.0} hp {z.hp}"));
-            }
+            Engine.Run(1);
+            Console.WriteLine($"{second} s: {level.alert.text}");
+            Zombies().ForEach(z => Console.WriteLine($"  zombie row {z.row} x {z.transform.position.x:0.0} hp {z.hp}"));
             Console.WriteLine("  plants hp: " + string.Join(", ", plants.ConvertAll(p => p.hp)));
         }
-        Console.WriteLine("finished spawning: " + level.spawner.finishedSpawning);
     }
 }

@@ -18,10 +18,7 @@ public class Level : MonoBehaviour
     public List<Zombie>[] zombies;
     private List<Zombie> wave;
 
-    public static float GetRow(int row)
-    {
-        return -row;
-    }
+    public static float GetRow(int row) => -row;
 
     void Start()
     {
@@ -51,7 +48,7 @@ public class Level : MonoBehaviour
 
     public static void RegisterZombiesInWave(List<Zombie> zombies)
     {
-        // A zombie that already left its row list died before the wave was registered.
+        // Zombies that died before the registration are left out.
         singleton.wave = zombies.FindAll(z => singleton.zombies[z.row].Contains(z));
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI text: holds what a screen would show.
+// Stand-in for Unity's UI text.
 namespace UnityEngine.UI;
 
 public class Text : Component

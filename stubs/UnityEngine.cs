@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: only the members this game calls, and a plain frame loop
-// (Start, Update, coroutines, 2D triggers, destruction at frame end). No rendering.
+// Stand-in for the Unity engine: what this game calls, and a plain frame loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,15 +13,11 @@ public class Object
 
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Component
     {
-        GameObject g = new GameObject { tag = original.tag };
+        GameObject g = new() { tag = original.tag };
         g.transform.position = position;
-        foreach (Component c in original.gameObject.components)
-        {
-            Component k = (Component)c.MemberwiseClone();
-            k.gameObject = g;
-            g.components.Add(k);
-        }
-        return (T)g.components[original.gameObject.components.IndexOf(original)];
+        g.components = original.gameObject.components.ConvertAll(c => (Component)c.MemberwiseClone());
+        g.components.ForEach(c => c.gameObject = g);
+        return g.GetComponent<T>();
     }
 }
 
@@ -31,8 +26,9 @@ public class GameObject : Object
     public string tag;
     public Transform transform = new();
     internal List<Component> components = new();
+    internal bool started;
 
-    // A prefab is not live in the scene: it only serves Instantiate.
+    // A prefab is not live in the scene.
     public GameObject(bool prefab = false)
     {
         if (!prefab) Engine.objects.Add(this);
@@ -55,20 +51,14 @@ public class Component : Object
     public string tag => gameObject.tag;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-    public bool TryGetComponent<T>(out T component)
-    {
-        component = GetComponent<T>();
-        return component != null;
-    }
+    public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
 }
 
 public class MonoBehaviour : Component
 {
-    internal bool started;
-
     public Coroutine StartCoroutine(IEnumerator routine)
     {
-        Coroutine c = new Coroutine { owner = this, routine = routine };
+        Coroutine c = new() { owner = this, routine = routine };
         Engine.routines.Add(c);
         Engine.Step(c);
         return c;
@@ -78,68 +68,31 @@ public class MonoBehaviour : Component
     public void StopAllCoroutines() => Engine.routines.RemoveAll(c => c.owner == this);
 }
 
-public class Coroutine
-{
-    internal MonoBehaviour owner;
-    internal IEnumerator routine;
-    internal float wake;
-}
+public class Coroutine { internal MonoBehaviour owner; internal IEnumerator routine; internal float wake; }
 
-public class WaitForSeconds
-{
-    internal float seconds;
-    public WaitForSeconds(float seconds) => this.seconds = seconds;
-}
+public record WaitForSeconds(float seconds);
 
 public class Transform
 {
     public Vector3 position;
-    public void Translate(Vector3 v) => position = new Vector3(position.x + v.x, position.y + v.y, position.z + v.z);
+    public void Translate(Vector3 v) => position = new(position.x + v.x, position.y + v.y, position.z + v.z);
 }
 
-public struct Vector3
-{
-    public float x, y, z;
-    public Vector3(float x, float y, float z = 0) => (this.x, this.y, this.z) = (x, y, z);
-}
+public record struct Vector3(float x, float y, float z = 0);
 
-public struct Quaternion
-{
-    public static Quaternion identity;
-}
-
-public class Color
-{
-    public static Color red = new Color(), cyan = new Color(), white = new Color();
-}
-
+public struct Quaternion { public static Quaternion identity; }
+public class Color { public static Color red = new(), cyan = new(), white = new(); }
 public class Sprite : Object { }
 public class ScriptableObject : Object { }
-
-public class SpriteRenderer : Component
-{
-    public Color color = Color.white;
-    public Sprite sprite;
-}
-
-// A square trigger of side size around its object's position.
-public class Collider2D : Component
-{
-    public float size = 1f;
-}
-
-public static class Time
-{
-    public static float deltaTime, time;
-}
+public class SpriteRenderer : Component { public Color color = Color.white; public Sprite sprite; }
+public class Collider2D : Component { }
+public static class Time { public static float deltaTime, time; }
 
 public static class Random
 {
-    static System.Random random = new System.Random();
-    public static int Range(int min, int max) => random.Next(min, max);
+    public static int Range(int min, int max) => System.Random.Shared.Next(min, max);
 }
 
-// The host's part: the scene's objects and the frame loop that runs them.
 public static class Engine
 {
     internal static List<GameObject> objects = new();
@@ -152,7 +105,6 @@ public static class Engine
         objects.Clear();
         routines.Clear();
         touching.Clear();
-        Time.time = 0;
     }
 
     public static void Run(float seconds)
@@ -161,30 +113,21 @@ public static class Engine
         {
             Time.deltaTime = 1f / 60;
             Time.time += Time.deltaTime;
-            foreach (MonoBehaviour m in Live<MonoBehaviour>())
+            foreach (GameObject g in objects.ToList())
             {
-                if (!m.started) Call(m, "Start");
-                m.started = true;
-                Call(m, "Update");
+                if (!g.started) Send(g, "Start");
+                g.started = true;
+                Send(g, "Update");
             }
             foreach (Coroutine c in routines.ToList())
             {
                 if (c.wake <= Time.time && routines.Contains(c)) Step(c);
             }
-            List<Collider2D> live = Live<Collider2D>();
-            foreach (Collider2D a in live)
-            {
-                foreach (Collider2D b in live)
-                {
-                    if (a != b && Overlap(a, b) && touching.Add((a, b))) Send(a, "OnTriggerEnter2D", b);
-                }
-            }
-            foreach ((Collider2D a, Collider2D b) in touching.ToList())
-            {
-                if (live.Contains(a) && live.Contains(b) && Overlap(a, b)) continue;
-                touching.Remove((a, b));
-                Send(a, "OnTriggerExit2D", b);
-            }
+            List<Collider2D> live = objects.SelectMany(g => g.components).OfType<Collider2D>().ToList();
+            HashSet<(Collider2D, Collider2D)> now = live.SelectMany(a => live.Where(b => a != b && Overlap(a, b)).Select(b => (a, b))).ToHashSet();
+            foreach ((Collider2D a, Collider2D b) in now.Except(touching)) Send(a.gameObject, "OnTriggerEnter2D", b);
+            foreach ((Collider2D a, Collider2D b) in touching.Except(now)) Send(a.gameObject, "OnTriggerExit2D", b);
+            touching = now;
             foreach (Object o in doomed)
             {
                 if (o is Component k) k.gameObject.components.Remove(k);
@@ -201,20 +144,17 @@ public static class Engine
         else routines.Remove(c);
     }
 
-    static List<T> Live<T>() => objects.SelectMany(g => g.components).OfType<T>().ToList();
-
     static bool Overlap(Collider2D a, Collider2D b)
     {
         Vector3 p = a.transform.position, q = b.transform.position;
-        return Math.Abs(p.x - q.x) < (a.size + b.size) / 2 && Math.Abs(p.y - q.y) < (a.size + b.size) / 2;
+        return Math.Abs(p.x - q.x) < 1 && Math.Abs(p.y - q.y) < 1;
     }
 
-    // Unity finds a script's messages by name, private ones too.
-    static void Call(MonoBehaviour m, string message, params object[] args) =>
-        m.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(m, args);
-
-    static void Send(Collider2D to, string message, Collider2D other)
+    static void Send(GameObject g, string message, params object[] args)
     {
-        foreach (MonoBehaviour m in to.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(m, message, other);
+        foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToList())
+        {
+            m.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(m, args);
+        }
     }
 }
