@@ -42,14 +42,14 @@ public static class Program
 
     static void Main()
     {
+        Level level = Build(true, new Wave { zombies = new List<Zombie> { Prefab(), Prefab(true) } },
+            new Wave { isFlag = true, zombies = new List<Zombie> { Prefab() } });
         List<Plant> plants = new List<Plant>();
         for (int row = 0; row < Level.BoardHeight; row++)
         {
             plants.Add(Make("Plant", 3, Level.GetRow(row)).AddComponent<Plant>());
             Make("Lawnmower", Level.TopLeftX - 1, Level.GetRow(row)).AddComponent<Lawnmower>().row = row;
         }
-        Level level = Build(true, new Wave { zombies = new List<Zombie> { Prefab(), Prefab(true) } },
-            new Wave { isFlag = true, zombies = new List<Zombie> { Prefab() } });
         for (int second = 1; second <= 30; second++)
         {
             Engine.Run(1);
