@@ -84,9 +84,9 @@ public class Zombie : MonoBehaviour
 
     IEnumerator EatPlant(Plant plant)
     {
-        // Damage lands at once and then every second until the state leaves Eating, e.g. when
-        // OnTriggerExit2D sets Moving.
-        while (state == ZombieState.Eating)
+        // Damage lands at once and then every second until the plant dies or the state leaves
+        // Eating, e.g. when OnTriggerExit2D sets Moving.
+        while (state == ZombieState.Eating && plant.hp > 0)
         {
             plant.TakeDamage(damage);
             yield return new WaitForSeconds(1f);
