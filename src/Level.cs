@@ -48,7 +48,7 @@ public class Level : MonoBehaviour
 
     public static void RegisterZombiesInWave(List<Zombie> zombies)
     {
-        // Zombies that died before registration are left out.
+        // Zombies that died before the registration are left out.
         singleton.wave = zombies.FindAll(z => singleton.zombies[z.row].Contains(z));
     }
 

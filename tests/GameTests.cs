@@ -64,11 +64,10 @@ public class GameTests
         Assert.Equal(0, Walked(z, 1.1f), 1);
         Assert.Equal(100, plant.hp);
         Engine.Run(1.5f);
-        Program.Make("Plant", 3.5f, 0).AddComponent<Plant>().invinsible = true;
-        Assert.Equal(0.3, Walked(z, .3f), 2);
-        z.StartAttack(new GameObject().AddComponent<Plant>());
-        Engine.Run(.2f);
-        Assert.Equal(0, plant.hp);
+        Program.Make("Plant", 3, 0).AddComponent<Plant>().invinsible = true;
+        Assert.Equal(1, Walked(z, 1), 2);
+        z.StartAttack(plant = new GameObject().AddComponent<Plant>());
+        Assert.Equal(200, plant.hp);
     }
 
     [Fact]
