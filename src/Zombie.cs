@@ -40,7 +40,7 @@ public class Zombie : MonoBehaviour
     private EffectsState currentState;
 
     private ZombieState state;
-    private Coroutine c;
+    private Coroutine timer;
 
     public void Stall()
     {
@@ -165,7 +165,7 @@ public class Zombie : MonoBehaviour
             {
                 // Restarting the timer makes a second chill last a full 10 seconds from now,
                 // instead of ending when the earlier chill's timer runs out.
-                StopCoroutine(c);
+                StopCoroutine(timer);
             }
 
             currentState = EffectsState.Chilled;
@@ -174,7 +174,7 @@ public class Zombie : MonoBehaviour
             // Flash restores sr.color to col, so while chilled each hit flash fades back to cyan
             // rather than the original colour.
             col = Color.cyan;
-            c = StartCoroutine(RemoveEffects());
+            timer = StartCoroutine(RemoveEffects());
         }
     }
 
